@@ -31,9 +31,7 @@ namespace TransitionCommon
         private static void BackgroundOffPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             Office2003ButtonMenuToolbarSingle menuRoot = d as Office2003ButtonMenuToolbarSingle;
-            // The background is hidden whenever the property changes, including when it is set
-            // back to false; nothing here restores the opacity.
-            menuRoot.rectBackground.Opacity = 0;
+            menuRoot.rectBackground.Opacity = (bool)e.NewValue ? 0 : 1;
         }
 
         #region IMenuControl members

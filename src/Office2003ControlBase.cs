@@ -11,7 +11,7 @@ namespace TransitionCommon
     /// Mock application window that exposes named items and forwards their clicks and tooltip
     /// events through one set of events, with fade in and out.
     /// </summary>
-    public class Office2003ControlBase : UserControl, ITransitionView, ITransitionViewInteractive
+    public class Office2003ControlBase : UserControl, ITransitionView, ITransitionViewInteractive, ITransitionViewPassive
     {
         public Office2003ControlBase()
         {
@@ -131,6 +131,31 @@ namespace TransitionCommon
                     if (meta.GetControl() != null)
                         return meta.GetControl() as UIElement;
                 }
+            }
+            return null;
+        }
+
+        public void Activate(string itemName)
+        {
+            ITransitionObject obj = GetTransObj(itemName);
+            if (obj != null)
+                obj.Activate();
+        }
+
+        public void Deactivate(string itemName)
+        {
+            ITransitionObject obj = GetTransObj(itemName);
+            if (obj != null)
+                obj.Deactivate();
+        }
+
+        private ITransitionObject GetTransObj(string itemName)
+        {
+            // Only items that ApplyMetaData bound to a wrapper have one; other names give null.
+            foreach (InteractiveItemMetaData meta in ItemList)
+            {
+                if (meta.Name == itemName && meta.GetTransObj() != null)
+                    return meta.GetTransObj();
             }
             return null;
         }

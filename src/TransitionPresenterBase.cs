@@ -80,19 +80,7 @@ namespace TransitionCommon
             TransitionSequenceItem cmd = curSequence.Items[commandIndex];
             commandIndex++;
 
-            FrameworkElement ele;
-            // A name such as "Home_Dialog" means the dialog launcher image of the RibbonTabGroup
-            // named "Home".
-            if (cmd.Name.Contains("_Dialog"))
-            {
-                string name = cmd.Name.Remove(cmd.Name.IndexOf("_Dialog"));
-                RibbonTabGroup rtg = GetElement(name) as RibbonTabGroup;
-                ele = rtg.imgDialog;
-            }
-            else
-            {
-                ele = GetElement(cmd.Name);
-            }
+            FrameworkElement ele = GetStepElement(cmd);
 
             int delay = 0;
             switch (cmd.CommandType)
@@ -112,6 +100,24 @@ namespace TransitionCommon
                 nextTime = DateTime.Now + new TimeSpan(0, 0, 0, 0, delay);
             else if (cmd.Delay > 0)
                 nextTime = DateTime.Now + new TimeSpan(0, 0, 0, 0, cmd.Delay);
+        }
+
+        FrameworkElement GetStepElement(TransitionSequenceItem cmd)
+        {
+            FrameworkElement ele;
+            // A name such as "Home_Dialog" means the dialog launcher image of the RibbonTabGroup
+            // named "Home".
+            if (cmd.Name.Contains("_Dialog"))
+            {
+                string name = cmd.Name.Remove(cmd.Name.IndexOf("_Dialog"));
+                RibbonTabGroup rtg = GetElement(name) as RibbonTabGroup;
+                ele = rtg.imgDialog;
+            }
+            else
+            {
+                ele = GetElement(cmd.Name);
+            }
+            return ele;
         }
 
         void NewView_Loaded(object sender, RoutedEventArgs e)
@@ -451,6 +457,9 @@ namespace TransitionCommon
             // Location.
             if (par != null)
             {
+                // The timers wait until the moved view has loaded in its new place.
+                viewHasLoaded = false;
+                ele.Loaded += new RoutedEventHandler(NewView_Loaded);
                 (ele.Parent as Panel).Children.Remove(ele);
                 par.AddChildWindow(ele, tvmd.Location);
             }
@@ -500,6 +509,15 @@ namespace TransitionCommon
 
         public void showAllElements()
         {
+            if (curSequence == null)
+                return;
+
+            // Every Animate step gets its marker at once.
+            foreach (TransitionSequenceItem cmd in curSequence.Items)
+            {
+                if (cmd.CommandType == TransitionCommandType.Animate)
+                    AnimateElement(GetStepElement(cmd));
+            }
         }
 
         public void ClearAnimations()
