@@ -146,7 +146,6 @@ namespace System.Windows
     public struct FontWeight
     {
         internal int Weight;
-        public override string ToString() { return Weight == 700 ? "Bold" : "Normal"; }
     }
 
     public static class FontWeights
@@ -357,8 +356,6 @@ namespace System.Windows
 
         public Collection<ResourceDictionary> MergedDictionaries { get; } = new Collection<ResourceDictionary>();
 
-        public int Count { get { return entries.Count; } }
-
         /// <summary>Own entries first, then the merged dictionaries, the last merged first.</summary>
         public object this[object key]
         {
@@ -377,8 +374,6 @@ namespace System.Windows
             }
             set { Add(key, value); }
         }
-
-        public bool Contains(object key) { return this[key] != null; }
 
         public void Add(object key, object value)
         {

@@ -22,14 +22,12 @@ namespace System.Windows.Media
         public static Color Black { get { return Color.FromArgb(255, 0, 0, 0); } }
         public static Color White { get { return Color.FromArgb(255, 255, 255, 255); } }
         public static Color Orange { get { return Color.FromArgb(255, 255, 165, 0); } }
-        public static Color Transparent { get { return Color.FromArgb(0, 255, 255, 255); } }
     }
 
     public abstract class Brush : DependencyObject { }
 
     public sealed class SolidColorBrush : Brush
     {
-        public SolidColorBrush() { }
         public SolidColorBrush(Color color) { Color = color; }
         public Color Color { get; set; }
     }

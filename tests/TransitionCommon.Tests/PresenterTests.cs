@@ -120,14 +120,16 @@ namespace TransitionCommon.Tests
             ((Canvas)main.Content).Children.Add(group);
             main.LoadXML(Scene.Stream(Utility.SerializeToString(new[] { "Save", "Home" }.Select(n => new InteractiveItemMetaData(n, "", "", "", 0)).ToList())));
             main.Localize("en");
-            presenter.RunSequence(Sequence(10, TransitionCommandType.Animate, "Save", TransitionCommandType.Activate, "Save",
-                TransitionCommandType.Animate, "Home_Dialog"));
+            TransitionSequence s = Sequence(10, TransitionCommandType.Animate, "Save", TransitionCommandType.Activate, "Save",
+                TransitionCommandType.Animate, "Home_Dialog");
+            presenter.RunSequence(s);
 
             presenter.showAllElements();
 
             Assert.Equal(2, presenter.Animations.Count);
             Assert.Equal(60, Canvas.GetLeft(presenter.Animations[1]));
             Assert.Equal(Visibility.Visible, presenter.AdornLayer.Visibility);
+            Assert.True(Scene.Run(() => s.SequenceComplete));
         }
 
         [Fact]

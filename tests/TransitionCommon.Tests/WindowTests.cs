@@ -68,11 +68,12 @@ namespace TransitionCommon.Tests
         [Fact]
         public void ToolBarHandling_ForwardsClicksAndTooltips_UntilRemoved()
         {
-            Office2003ButtonMenuToolbarSingle bar = new Office2003ButtonMenuToolbarSingle();
-            bar.LoadXML(Scene.Stream(Utility.SerializeToString(new List<MenuItemMetaData> { new MenuItemMetaData { Name = "Bold", Text = "$Bold", Tooltip = "Make it bold" } })));
+            Office2003RootMenuButtonToolBar bar = new Office2003RootMenuButtonToolBar();
+            bar.LoadXML(Scene.Stream(Utility.SerializeToString(new List<MenuItemMetaData> { new MenuItemMetaData { Name = "Format", Text = "F$ormat", HasChildren = true },
+                new MenuItemMetaData { Name = "Bold", Text = "$Bold", Tooltip = "Make it bold", Parent = "Format" } })));
             bar.CreateControls();
             Office2003ControlBase window = Listen(new Office2003ControlBase());
-            FrameworkElement button = (FrameworkElement)Scene.Find<Button>(bar, "Bold");
+            FrameworkElement button = Scene.Find<FrameworkElement>(bar, "Bold");
 
             window.AddToolBarClickHandling(bar);
             Host.MouseEnter(button);
@@ -82,7 +83,7 @@ namespace TransitionCommon.Tests
             Host.MouseLeftButtonUp(button);
             window.RemoveToolBarClickHandling(bar);
 
-            Assert.Equal(new[] { "over Make it bold", "click Bold Bold", "off Make it bold" }, events);
+            Assert.Equal(new[] { "over Make it bold", "click Bold Format > Bold", "off Make it bold" }, events);
         }
 
         [Fact]
