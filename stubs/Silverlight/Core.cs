@@ -244,7 +244,6 @@ namespace System.Windows
         public ResourceDictionary Resources
         {
             get { return resources ?? (resources = new ResourceDictionary { Owner = this }); }
-            set { resources = value; resources.Owner = this; }
         }
 
         public event RoutedEventHandler Loaded;
