@@ -83,6 +83,7 @@ namespace System.Windows.Markup
             {
                 string name = a.Name.LocalName;
                 int dot = name.IndexOf('.');
+                EventInfo ev = obj.GetType().GetEvent(name);
                 if (a.Name.NamespaceName == XamlNs)
                 {
                     if (name == "Name")
@@ -98,9 +99,8 @@ namespace System.Windows.Markup
                     MethodInfo set = owner.GetMethod("Set" + name.Substring(dot + 1), BindingFlags.Public | BindingFlags.Static);
                     set.Invoke(null, new[] { obj, Convert(a.Value, set.GetParameters()[1].ParameterType, element) });
                 }
-                else if (obj.GetType().GetEvent(name) != null)
+                else if (ev != null)
                 {
-                    EventInfo ev = obj.GetType().GetEvent(name);
                     ev.AddEventHandler(obj, Delegate.CreateDelegate(ev.EventHandlerType, component, a.Value));
                 }
                 else
