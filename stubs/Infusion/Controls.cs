@@ -89,7 +89,8 @@ namespace Infusion.Silverlight.Controls.Menu
 
 namespace Infusion.Silverlight.Controls.Ribbon
 {
-    public class Ribbon : Control
+    /// <summary>Shows its tabs: each tab in Tabs is also one of its visual children.</summary>
+    public class Ribbon : Panel
     {
         int selectedTabIndex = -1;
 
@@ -119,7 +120,7 @@ namespace Infusion.Silverlight.Controls.Ribbon
         public void ToggleOfficeButton() { IsOfficeMenuOpen = !IsOfficeMenuOpen; }
     }
 
-    /// <summary>A tab added here knows its ParentRibbon.</summary>
+    /// <summary>A tab added here knows its ParentRibbon and joins the ribbon's Children at the same place.</summary>
     public class RibbonTabCollection : Collection<RibbonTab>
     {
         readonly Ribbon owner;
@@ -128,6 +129,7 @@ namespace Infusion.Silverlight.Controls.Ribbon
         protected override void InsertItem(int index, RibbonTab item)
         {
             base.InsertItem(index, item);
+            owner.Children.Insert(index, item);
             item.ParentRibbon = owner;
         }
     }

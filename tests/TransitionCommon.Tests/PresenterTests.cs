@@ -116,10 +116,7 @@ namespace TransitionCommon.Tests
         [Fact]
         public void ShowAllElements_MarksEveryAnimateStepAtOnce()
         {
-            RibbonTabGroup group = Scene.At(new RibbonTabGroup { Name = "Home" }, 60, 70);
-            ((Canvas)main.Content).Children.Add(group);
-            main.LoadXML(Scene.Stream(Utility.SerializeToString(new[] { "Save", "Home" }.Select(n => new InteractiveItemMetaData(n, "", "", "", 0)).ToList())));
-            main.Localize("en");
+            Scene.Bind(main, new[] { Scene.At(new RibbonTabGroup { Name = "Home" }, 60, 70) }, "Save", "Home");
             TransitionSequence s = Sequence(10, TransitionCommandType.Animate, "Save", TransitionCommandType.Activate, "Save",
                 TransitionCommandType.Animate, "Home_Dialog");
             presenter.RunSequence(s);
@@ -130,6 +127,22 @@ namespace TransitionCommon.Tests
             Assert.Equal(60, Canvas.GetLeft(presenter.Animations[1]));
             Assert.Equal(Visibility.Visible, presenter.AdornLayer.Visibility);
             Assert.True(Scene.Run(() => s.SequenceComplete));
+        }
+
+        [Fact]
+        public void RunSequence_SelectsARibbonTab_AndCleansUpAfter()
+        {
+            RibbonTab insert = new RibbonTab { Name = "Insert" };
+            Ribbon ribbon = new Ribbon { Tabs = { new RibbonTab(), insert } };
+            Scene.Bind(main, new[] { ribbon }, "Insert");
+            Assert.Same(insert, main.FindItem("Insert"));
+            Assert.Same(insert, main.GetItem("Insert"));
+            TransitionSequence s = Sequence(10, TransitionCommandType.Activate, "Insert");
+
+            presenter.RunSequence(s);
+            Assert.True(Scene.Run(() => s.SequenceComplete));
+            Assert.Equal(1, ribbon.SelectedTabIndex);
+            presenter.SequenceCleanup();
         }
 
         [Fact]

@@ -26,12 +26,17 @@ namespace TransitionCommon.Tests
         public static Office2003ControlBase Window(string name, params FrameworkElement[] controls)
         {
             Office2003ControlBase window = new Office2003ControlBase { Name = name, Content = new Canvas() };
+            Bind(window, controls, controls.Select(c => c.Name).ToArray());
+            return window;
+        }
+
+        /// <summary>Adds the controls to the window's Canvas and binds the window to items of these names.</summary>
+        public static void Bind(Office2003ControlBase window, FrameworkElement[] controls, params string[] items)
+        {
             foreach (FrameworkElement c in controls)
                 ((Canvas)window.Content).Children.Add(c);
-            var items = controls.Select(c => new InteractiveItemMetaData(c.Name, "", "", "", 0)).ToList();
-            window.LoadXML(Stream(Utility.SerializeToString(items)));
+            window.LoadXML(Stream(Utility.SerializeToString(items.Select(n => new InteractiveItemMetaData(n, "", "", "", 0)).ToList())));
             window.Localize("en");
-            return window;
         }
 
         public static bool Run(Func<bool> until, int ms = 5000) { return Host.RunDispatcher(until, TimeSpan.FromMilliseconds(ms)); }
