@@ -187,9 +187,8 @@ namespace TransitionCommon
           tb.Inlines.Add(r);
         }
         Run r1 = new Run();
-        // Text ending in $ makes this Substring throw, so the guard below it is never reached for
-        // that case.
-        r1.Text = MenuItem.Text.Substring(dolPos + 1, 1);
+        // Text ending in $ has no character to underline, so this run is then empty.
+        r1.Text = MenuItem.Text.Substring(dolPos + 1, Math.Min(1, MenuItem.Text.Length - dolPos - 1));
         r1.TextDecorations = TextDecorations.Underline;
         tb.Inlines.Add(r1);
 

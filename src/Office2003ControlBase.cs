@@ -45,6 +45,11 @@ namespace TransitionCommon
                 if (ele != null)
                 {
                     FrameworkElement fe = ele as FrameworkElement;
+                    // The wrapper bound on an earlier call stops forwarding, so each click is
+                    // raised once however often this runs.
+                    InteractiveItemMetaData old = fe.Tag as InteractiveItemMetaData;
+                    if (old != null && old.GetTransObj() != null)
+                        old.GetTransObj().Click -= new ClickEventHandler(Office2003ControlBase_Click);
                     // The metadata is stored in Tag so handlers can reach it from the element
                     // itself.
                     fe.Tag = meta;
@@ -57,8 +62,6 @@ namespace TransitionCommon
                             meta.GetTransObj().SetText(meta.Text);
                         if (meta.IconName != "")
                             meta.GetTransObj().SetImage(meta.IconName);
-                        // Calling this more than once subscribes the handler again, so each click
-                        // is raised once per call.
                         obj.Click += new ClickEventHandler(Office2003ControlBase_Click);
                     }
                 }
@@ -226,8 +229,9 @@ namespace TransitionCommon
         {
             // Hit testing goes off at once, before the fade starts.
             IsHitTestVisible = false;
-            // A view that is already partly or fully faded is not faded out again.
-            if (this.Opacity < 1.0)
+            // A view that is already fully faded is not faded again, which would flash it from 1
+            // to 0; one that is partly faded, as during a fade-in, is faded out.
+            if (this.Opacity == 0.0)
                 return;
             GetAnimateOutSB().Begin();
         }

@@ -29,7 +29,7 @@ namespace TransitionCommon.Tests
             TextBlock plain = Blocks("Plain", "", ToolTipTypes.Normal).TextAsTextBlock();
             Assert.Equal("Plain", plain.Text);
             Assert.Equal(FontManager.UIFontSize, plain.FontSize);
-            Assert.ThrowsAny<ArgumentException>(() => Blocks("End$", "", ToolTipTypes.Normal).TextAsTextBlock());
+            Assert.Equal("[End]__", Show(Blocks("End$", "", ToolTipTypes.Normal).TextAsTextBlock()));
         }
 
         [Fact]

@@ -42,6 +42,7 @@ namespace TransitionCommon.Tests
             Assert.Equal("Print Now", print.Text);
             Assert.Equal("Images/print.png", ((System.Windows.Media.Imaging.BitmapImage)print.Source).UriSource.OriginalString);
             Assert.IsType<InteractiveItemMetaData>(print.Tag);
+            window.Localize("en");
             Host.MouseLeftButtonUp(print);
             Assert.Equal(new[] { "click Print " }, events);
         }
@@ -87,7 +88,7 @@ namespace TransitionCommon.Tests
         }
 
         [Fact]
-        public void AnimateInAndOut_FadeTheWindow_AndSkipWhenAlreadyThere()
+        public void AnimateInAndOut_FadeTheWindow_AndOutAlsoWhenPartlyFaded()
         {
             Office2003ControlBase window = new Office2003ControlBase { Opacity = 0, IsHitTestVisible = false };
 
@@ -101,7 +102,7 @@ namespace TransitionCommon.Tests
 
             window.Opacity = 0.5;
             window.AnimateOut();
-            Assert.Equal(0.5, window.Opacity);
+            Assert.Equal(0, window.Opacity);
         }
 
         [Fact]
