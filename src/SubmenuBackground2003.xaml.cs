@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Shapes;
 
 namespace TransitionCommon {
     public partial class SubmenuBackground2003 : UserControl {
@@ -13,7 +12,6 @@ namespace TransitionCommon {
         /// StackPanel, Grid, MenuItem, and any other parent makes a cast null and throws.
         /// </summary>
         private void Rectangle_Loaded(object sender, RoutedEventArgs e) {
-            Rectangle rc = sender as Rectangle;
             Grid ParentGrid = this.Parent as Grid;
             MenuItem ParentMenuItem = ParentGrid.Parent as MenuItem;
             this.TopLine.Width = ParentGrid.ActualWidth;

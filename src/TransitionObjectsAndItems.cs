@@ -58,7 +58,6 @@ namespace TransitionCommon {
         /// null, so callers must check the result.
         /// </summary>
         public static ITransitionObject CreateObject(Object o) {
-            ITransitionObject to = null;
             // Matching is on the full name string, so renaming or moving a control class silently
             // drops it from this table.
             switch (o.GetType().ToString()) {
@@ -101,7 +100,7 @@ namespace TransitionCommon {
                 case "Infusion.Silverlight.Controls.Menu.SingleImageMenuItem":
                     return new TransitionRibbonSingleImageMenuItem(o);
             }
-            return to;
+            return null;
         }
         public virtual void Activate() { }
         public virtual void Deactivate() { }
