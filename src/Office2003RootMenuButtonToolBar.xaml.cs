@@ -148,12 +148,12 @@ namespace TransitionCommon
                         // A child that has its own children becomes a holder like a root menu,
                         // with the same grid of background then panel that GetMenuParent's callers
                         // cast into.
-                        Grid GG = new Grid();
-                        GG.VerticalAlignment = VerticalAlignment.Top;
-                        GG.Children.Add(new SubmenuBackground2003());
+                        Grid holderGrid = new Grid();
+                        holderGrid.VerticalAlignment = VerticalAlignment.Top;
+                        holderGrid.Children.Add(new SubmenuBackground2003());
                         StackPanel panel = new StackPanel();
-                        GG.Children.Add(panel);
-                        item.Content = GG;
+                        holderGrid.Children.Add(panel);
+                        item.Content = holderGrid;
                     }
                     else
                     {
